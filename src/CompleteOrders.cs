@@ -53,12 +53,13 @@ namespace iPartnerApp
 					// ItemsSource binds to HistoryList here, so null Data also clears earlier
 					// rows.
 					this.BindingContext = Hresult;
-					// Null Data: swap the list for the message panel showing the server's text.
+					// Null Data: swap the list for the message panel showing the server's text;
+					// otherwise the list shows again.
+					NoHistoryGrid.IsVisible = result.Data == null;
+					historylistview.IsVisible = result.Data != null;
 					if (result.Data == null)
 					{
-						NoHistoryGrid.IsVisible = true;
 						TextData.Text = (result.Message).ToString();
-						historylistview.IsVisible = false;
 					}
 				}
 			}

@@ -170,6 +170,7 @@ namespace iPartnerApp
                     myList.ItemsSource = Orders;
                 }
                 IsEmpty = true;
+                UserDialogs.Instance.Loading(null).Hide();
                 return;
             }
 
@@ -212,6 +213,7 @@ namespace iPartnerApp
                 if (newOrder == null)
                 {
                     _orders.Remove(_orders[i]);
+                    flag = true;
                     // Step back so the item that shifted into index i is checked next.
                     i--;
                     continue;
@@ -219,7 +221,7 @@ namespace iPartnerApp
             }
 
             // Orders is a fresh copy, so the view shows the merged state only after it is
-            // reassigned here.
+            // reassigned here, once an order was added, replaced or removed.
             if (flag)
             {
                 myList.ItemsSource = Orders;

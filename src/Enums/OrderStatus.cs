@@ -1,0 +1,9 @@
+namespace iPartnerApp.Enums
+{
+    public enum OrderStatus
+    {
+        RejectedOrder,
+        Requested,
+        DriverAccepted
+    }
+}

@@ -1,0 +1,7 @@
+namespace iPartnerApp
+{
+    public interface ISoundPlay
+    {
+        void PlaySound2();
+    }
+}

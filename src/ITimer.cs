@@ -1,0 +1,13 @@
+using System;
+
+namespace iPartnerApp
+{
+    public interface ITimer
+    {
+        event EventHandler Tick;
+
+        int Interval { get; set; }
+
+        void StopTimer();
+    }
+}

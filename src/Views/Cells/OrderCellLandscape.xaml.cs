@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace iPartnerApp.Views.Cells
+{
+    public partial class OrderCellLandscape : ViewCell
+    {
+        public OrderCellLandscape()
+        {
+            InitializeComponent();
+        }
+    }
+}
