@@ -161,6 +161,7 @@ namespace PhoneHost
                     text.AppendLine("[" + NameOf(page, view) + "]");
                     return;
                 case ListView list:
+                    text.AppendLine($"({list.ItemTemplate.CreateContent().GetType().Name} rows, height {list.RowHeight})");
                     foreach (var item in list.ItemsSource ?? new object[0])
                     {
                         var cell = (ViewCell)list.ItemTemplate.CreateContent();
