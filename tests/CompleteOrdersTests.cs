@@ -1,6 +1,5 @@
 using PhoneHost;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 using static iPartnerApp.Tests.Server;
 
@@ -26,11 +25,10 @@ namespace iPartnerApp.Tests
             Phone.Run(() => Phone.Command("tap Refresh"));
             Wait(() => list.IsVisible && !panel.IsVisible && list.ItemsSource is List<OrderHistoryInfo>);
 
-            var alerts = new List<string>();
-            MessagingCenter.Subscribe<Page, AlertArguments>(alerts, Page.AlertSignalName, (sender, alert) => alerts.Add(alert.Title));
+            var alerts = Alerts();
             Serve("not json");
             Phone.Run(() => Phone.Command("tap Refresh"));
-            Wait(() => alerts.Contains("Error"));
+            Wait(() => alerts.Any(alert => alert.StartsWith("Error: ")));
         }
     }
 }

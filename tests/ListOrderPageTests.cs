@@ -3,7 +3,6 @@ using iPartnerApp.Model;
 using iPartnerApp.Views.Cells;
 using PhoneHost;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 using static iPartnerApp.Tests.Server;
 
@@ -56,8 +55,7 @@ namespace iPartnerApp.Tests
         public void LogOutShowsItsAlert()
         {
             Start(Data("[]"));
-            var alerts = new List<string>();
-            MessagingCenter.Subscribe<Page, AlertArguments>(alerts, Page.AlertSignalName, (sender, alert) => alerts.Add(alert.Title + ": " + alert.Message));
+            var alerts = Alerts();
             Phone.Run(() => Phone.Command("tap LogOut"));
             Wait(() => alerts.Contains("Save Button: Message"));
         }

@@ -3,6 +3,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using PhoneHost;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -66,6 +68,14 @@ namespace iPartnerApp.Tests
         {
             lock (Lines)
                 return Lines.Where(line => line != null && line.StartsWith("order")).ToArray();
+        }
+
+        // The alerts shown from now on, as "title: message".
+        public static List<string> Alerts()
+        {
+            var alerts = new List<string>();
+            MessagingCenter.Subscribe<Page, AlertArguments>(alerts, Page.AlertSignalName, (sender, alert) => alerts.Add(alert.Title + ": " + alert.Message));
+            return alerts;
         }
 
         /// <summary>
