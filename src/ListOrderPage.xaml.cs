@@ -71,8 +71,8 @@ namespace iPartnerApp
 
                 #region subscribe Change Orientation Logic
                 DeviceOrientations currentOriention = DependencyService.Get<IDeviceOrientation>().GetOrientation();
-                // Landscape uses OrderCellLandscape and portrait uses DriverOrders. The
-                // subscription made in OnAppearing uses OrderCell for portrait instead.
+                // Landscape uses OrderCellLandscape and portrait uses DriverOrders, here and in the
+                // subscription made again in OnAppearing.
                 CreateDataTemplateByorientation(currentOriention == DeviceOrientations.Landscape ? typeof(Views.Cells.OrderCellLandscape) : typeof(Views.Cells.DriverOrders), currentOriention);
                 MessagingCenter.Subscribe<DeviceOrientationChangeMessage>(this, DeviceOrientationChangeMessage.MessageId, message =>
                 {
@@ -239,7 +239,7 @@ namespace iPartnerApp
 
             MessagingCenter.Subscribe<DeviceOrientationChangeMessage>(this, DeviceOrientationChangeMessage.MessageId, message =>
             {
-                CreateDataTemplateByorientation(message.Orientation == DeviceOrientations.Landscape ? typeof(Views.Cells.OrderCellLandscape) : typeof(Views.Cells.OrderCell), message.Orientation);
+                CreateDataTemplateByorientation(message.Orientation == DeviceOrientations.Landscape ? typeof(Views.Cells.OrderCellLandscape) : typeof(Views.Cells.DriverOrders), message.Orientation);
             });
             _isSubscribed = true;
             #endregion

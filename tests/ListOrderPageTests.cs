@@ -47,7 +47,7 @@ namespace iPartnerApp.Tests
                 Phone.Command("tab 2");
                 Phone.Command("tab 1");
                 Assert.Equal((typeof(OrderCellLandscape), 126), Row("rotate landscape"));
-                Assert.Equal((typeof(OrderCell), 84), Row("rotate portrait"));
+                Assert.Equal((typeof(DriverOrders), 84), Row("rotate portrait"));
             });
         }
 

@@ -30,7 +30,7 @@ namespace iPartnerApp.Views
 			var backgroundColor = Color.FromHex("C51400");
 			var forwardground = Color.White;
 			var fromT = 0;
-			double toT = 10;
+			double toT = _time;
 
 			var range1 = new Syncfusion.SfGauge.XForms.Range
 			{
