@@ -28,7 +28,7 @@ namespace iPartnerApp.Views
 			Padding = 35;
 
 			var backgroundColor = Color.FromHex("C51400");
-			var forwardground = Color.White;
+			var foregroundColor = Color.White;
 			var fromT = 0;
 			double toT = _time;
 
@@ -44,10 +44,10 @@ namespace iPartnerApp.Views
 				StartValue = 3,
 				EndValue = toT,
 				Thickness = 6,
-				Color = forwardground
+				Color = foregroundColor
 			};
 
-			var pointerRange = new Syncfusion.SfGauge.XForms.NeedlePointer
+			var needlePointer = new Syncfusion.SfGauge.XForms.NeedlePointer
 			{
 				Value = toT,
 				Type = Syncfusion.SfGauge.XForms.PointerType.Needle,
@@ -58,7 +58,7 @@ namespace iPartnerApp.Views
 				Color = Color.FromHex("E0A501")
 			};
 
-			var theirScale = new Syncfusion.SfGauge.XForms.Scale
+			var scale = new Syncfusion.SfGauge.XForms.Scale
 			{
 				StartAngle = 135,
 				SweepAngle = 270,
@@ -69,11 +69,11 @@ namespace iPartnerApp.Views
 				RimColor = backgroundColor,
 				LabelOffset = 0.2,
 				MinorTicksPerInterval = 0,
-				LabelColor = forwardground,
+				LabelColor = foregroundColor,
 				LabelFontSize = 16,
 				MajorTickSettings = new Syncfusion.SfGauge.XForms.TickSettings
 				{
-					Color = forwardground,
+					Color = foregroundColor,
 					Length = 16,
 					Offset = 0,
 					Thickness = 2
@@ -85,11 +85,11 @@ namespace iPartnerApp.Views
 					Offset = 0.03,
 					Thickness = 2
 				},
-				Pointers = { pointerRange },
+				Pointers = { needlePointer },
 				Ranges = { range1, range2 }
 			};
 
-			xCircularGauge.Scales.Add(theirScale);
+			xCircularGauge.Scales.Add(scale);
 
 			if (!CrossConnectivity.Current.IsConnected)
 				MainTabPage.ShowNoNetwork(Navigation);
