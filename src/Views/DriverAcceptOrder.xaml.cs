@@ -105,8 +105,7 @@ namespace iPartnerApp.Views
 				_order = order;
 				xLabel.Text = new Converters.OrderAdressTextConverter().Convert(_order, _order.GetType(), null, null).ToString();
 
-				var sp = DependencyService.Get<ISoundPlay>();
-				sp?.PlaySound2();
+				DependencyService.Get<ISoundPlay>()?.PlaySound2();
 			}
 		}
 
@@ -147,7 +146,7 @@ namespace iPartnerApp.Views
 				// thread.
 				Device.BeginInvokeOnMainThread(() =>
 				{
-					xCircularGauge.Scales[0].Pointers[0].Value = (double)_time;
+					xCircularGauge.Scales[0].Pointers[0].Value = _time;
 				});
 			}
 			else
