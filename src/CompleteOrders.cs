@@ -44,15 +44,14 @@ namespace iPartnerApp
 		{
 			try
 			{
-				OrderHistoryResponse result = new OrderHistoryResponse();
-				result = await Helpers.OrderHelper.GetUserOrderHistoryList();
+				OrderHistoryResponse result = await Helpers.OrderHelper.GetUserOrderHistoryList();
 				if (result != null)
 				{
-					OrderHistoryResult Hresult = new OrderHistoryResult();
-					Hresult.HistoryList = result.Data;
+					OrderHistoryResult historyResult = new OrderHistoryResult();
+					historyResult.HistoryList = result.Data;
 					// ItemsSource binds to HistoryList here, so null Data also clears earlier
 					// rows.
-					this.BindingContext = Hresult;
+					this.BindingContext = historyResult;
 					// Null Data: swap the list for the message panel showing the server's text;
 					// otherwise the list shows again.
 					NoHistoryGrid.IsVisible = result.Data == null;
